@@ -537,7 +537,7 @@ public class Controller : MonoBehaviour
         return message;
     }
 
-    private string GetMessage(CheckInvite data)
+    private string GetMessage(Scripts.Vas3G.Entity.CheckInvite data)
     {
         string message = string.Empty;
 
@@ -1206,11 +1206,11 @@ public class Controller : MonoBehaviour
             PlayerPrefs.GetString("mycell"),
             pq,
             new Vas3gApi.CheckInviteCallback(CheckInviteCallback),
-            new Vas3gApi.CheckInviteCallback(ErrorCallback<CheckInvite>)
+            new Vas3gApi.CheckInviteCallback(ErrorCallback<Scripts.Vas3G.Entity.CheckInvite>)
         );
     }
 
-    public void CheckInviteCallback(CheckInvite checkInvite)
+    public void CheckInviteCallback(Scripts.Vas3G.Entity.CheckInvite checkInvite)
     {
         notifyUser(this.GetMessage(checkInvite));
 

@@ -111,9 +111,9 @@ public class ResponseAdapter
         return participantActivation;
     }
 
-    public static CheckInvite ConvertCheckInvite(AndroidJavaObject checkInviteJava)
+    public static Scripts.Vas3G.Entity.CheckInvite ConvertCheckInvite(AndroidJavaObject checkInviteJava)
     {
-        CheckInvite checkInvite = new CheckInvite();
+        Scripts.Vas3G.Entity.CheckInvite checkInvite = new Scripts.Vas3G.Entity.CheckInvite();
         try
         {
             checkInvite.Success = checkInviteJava.Call<bool>("isSuccess");
