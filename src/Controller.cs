@@ -621,7 +621,7 @@ public class Controller : MonoBehaviour
             if (rewardDTOList != null)
             {
                 var count = rewardDTOList.Count;
-                message = "rewardDTOList.Count<" + count + ">\n";
+                message += "rewardDTOList.Count<" + count + ">\n";
                 foreach (Reward reward in rewardDTOList)
                 {
                     string code = reward.Code;
@@ -1121,6 +1121,7 @@ public class Controller : MonoBehaviour
     {
         for (int i = 0; i < rewardTextList.Count; i++)
         {
+            spinItemTexts[i].text = faConvertLine(rewardTextList[i]);
         }
     }
 
