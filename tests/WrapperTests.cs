@@ -122,12 +122,13 @@ public class WrapperTests
         Assert.Equal("09120000001", success.PhoneNumber);
         Assert.Null(failure);
 
-        new ActivateByHeader().Call(context, p => success = null, p => failure = p);
+        success = null;
+        new ActivateByHeader().Call(context, p => success = p, p => failure = p);
         new ActivateByHeader.JavaCallback().Invoke("onFailure", new object(), new JavaThrowable());
         Player.RunFrame();
         Assert.Equal("java.net.SocketTimeoutException: timeout", failure.Error);
         Assert.Null(failure.PhoneNumber);
-        Assert.NotNull(success);
+        Assert.Null(success);
     }
 
     [Fact]
