@@ -124,8 +124,10 @@ public class LevelsTests : IDisposable
 
         Confirm(controller, "123");
         Assert.True(controller.vasErrorPage.activeSelf);
+        Assert.Equal("کد تایید درست نیست", controller.vasErrorText.text);
         Confirm(controller, code);
         Assert.True(controller.vasErrorPage.activeSelf);
+        Assert.Equal("پرداخت انجام نشد", controller.vasErrorText.text);
         Assert.False(Controller.vasIsAuth);
         Assert.Null(backend.signedInAs);
         Assert.Empty(Adjust.tracked);

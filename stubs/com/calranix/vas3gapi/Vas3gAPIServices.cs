@@ -69,11 +69,11 @@ namespace com.calranix.vas3gapi
         {
             if (!codes.TryGetValue(phone, out string code) || code != otp)
             {
-                callback.Invoke("success", new Result { code = 401, message = "کد تایید درست نیست" });
+                callback.Invoke("error", new Result { code = 401, message = "کد تایید درست نیست" });
             }
             else if (!Paid)
             {
-                callback.Invoke("success", new Result { code = 402, message = "پرداخت انجام نشد" });
+                callback.Invoke("error", new Result { code = 402, message = "پرداخت انجام نشد" });
             }
             else
             {
