@@ -13,7 +13,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class Activate
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ParticipantActivationCallback callback;
     private static ParticipantActivationCallback errorCallback;
 
@@ -45,6 +45,7 @@ public class Activate
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

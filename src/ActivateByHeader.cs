@@ -6,13 +6,13 @@ using static Scripts.Vas3G.Vas3gApi;
 /// <summary>
 /// Waits for the native header-based activation answer and turns it into a ParticipantActivation
 /// for the success or error callback. Its JavaCallback proxy gets onResponse or onFailure, each
-/// with the call object, and forwards either the response body or the failure object to the static
-/// Response. The coroutine from Call polls waitForResponse each frame and then picks the branch.
-/// One pending request is kept in static fields.
+/// with the call object, and forwards the response body, or else the error response or the failure
+/// object, to the static Response. The coroutine from Call polls waitForResponse each frame and
+/// then picks the branch. One pending request is kept in static fields.
 /// </summary>
 public class ActivateByHeader
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ParticipantActivationCallback callback;
     private static ParticipantActivationCallback errorCallback;
 
@@ -44,6 +44,7 @@ public class ActivateByHeader
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {
@@ -78,9 +79,14 @@ public class ActivateByHeader
             if (response !=null)
             {
                 body = response.Call<AndroidJavaObject>("body");
+                // An HTTP error status has no body; the response itself goes to the error branch.
+                if (!response.Call<bool>("isSuccessful"))
+                {
+                    ActivateByHeader.Response(false, response);
+                    return;
+                }
             }
             
-            // onResponse always counts as success here; the body is not inspected.
             ActivateByHeader.Response(true, body);
         }
 

@@ -12,7 +12,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class ActivateByPhone
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ParticipantActivationCallback callback;
     private static ParticipantActivationCallback errorCallback;
 
@@ -44,6 +44,7 @@ public class ActivateByPhone
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

@@ -11,7 +11,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class Authenticate
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static Vas3gServiceCallback callback;
     private static Vas3gServiceErrorCallback errorCallback;
 
@@ -49,6 +49,7 @@ public class Authenticate
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

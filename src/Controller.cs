@@ -1089,11 +1089,15 @@ public class Controller : MonoBehaviour
             }
         }
 
-        // The spin claim starts only when at least one spin prize was kept. getRewardDone hands
-        // SetSpinTexts to the next Update.
+        // The spin claim starts only when at least one spin prize was kept; else the loading page
+        // is hidden here. getRewardDone hands SetSpinTexts to the next Update.
         if (isForSpin && currentItemSpin>0) {
             getRewardDone = true;
             ClaimRewardAsync (7);
+        }
+        else
+        {
+            loadingPage.SetActive(false);
         }
 
 

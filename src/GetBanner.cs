@@ -10,7 +10,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class GetBanner
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ResultCallback callback;
     private static ResultCallback errorCallback;
 
@@ -42,6 +42,7 @@ public class GetBanner
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

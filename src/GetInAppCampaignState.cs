@@ -13,7 +13,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class GetInAppCampaignState
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ResultCallback campaignOpenCallback;
     private static ResultCallback invitationFinishedCallback;
     private static ResultCallback campaignFinishedCallback;
@@ -51,6 +51,7 @@ public class GetInAppCampaignState
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         // For example, when Java calls invitationFinished, Response stores 1; this test fails, the
         // next one matches, and only invitationFinishedCallback runs.

@@ -11,7 +11,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class GetInvitationCode
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static ResultCallback callback;
     private static ResultCallback errorCallback;
 
@@ -41,6 +41,7 @@ public class GetInvitationCode
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

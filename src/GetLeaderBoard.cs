@@ -11,7 +11,7 @@ using static Scripts.Vas3G.Vas3gApi;
 /// </summary>
 public class GetLeaderBoard
 {
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static LeaderBoardCallback callback;
     private static LeaderBoardCallback errorCallback;
 
@@ -43,6 +43,7 @@ public class GetLeaderBoard
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

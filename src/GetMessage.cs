@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class GetMessage
 {
-    static private bool waitForResponse = true;
+    static private volatile bool waitForResponse = true;
     static private Scripts.Vas3G.Vas3gApi.ResultCallback callback;
     static private Scripts.Vas3G.Vas3gApi.ResultCallback errorCallback;
     static private AndroidJavaObject response;
@@ -45,6 +45,7 @@ public class GetMessage
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class GetPhone
 {
-    static private bool waitForResponse = true;
+    static private volatile bool waitForResponse = true;
     static private Scripts.Vas3G.Vas3gApi.ResultCallback callback;
     static private Scripts.Vas3G.Vas3gApi.ResultCallback errorCallback;
     static private AndroidJavaObject response;
@@ -48,6 +48,7 @@ public class GetPhone
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         if (onSuccess)
         {

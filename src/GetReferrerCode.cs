@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class GetReferrerCode
 {
-    static private bool waitForResponse = true;
+    static private volatile bool waitForResponse = true;
     static private Scripts.Vas3G.Vas3gApi.GetReferrerCodeCallback callback;
     static private Scripts.Vas3G.Vas3gApi.GetReferrerCodeErrorCallback errorCallback;
     static private AndroidJavaObject response;
@@ -50,6 +50,7 @@ public class GetReferrerCode
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         // Both outcomes convert with ConvertGetReferrerCode; only the success callback also
         // receives the code.

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class GetRewardList
 {
-    static private bool waitForResponse = true;
+    static private volatile bool waitForResponse = true;
     static private Scripts.Vas3G.Vas3gApi.RewardListCallback callback;
     static private Scripts.Vas3G.Vas3gApi.RewardListCallback campaignFinishedCallback;
     static private Scripts.Vas3G.Vas3gApi.RewardListCallback errorCallback;
@@ -56,6 +56,7 @@ public class GetRewardList
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         // Every outcome converts with ConvertRewardList, so all three callbacks receive the same
         // result type.

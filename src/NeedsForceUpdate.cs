@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class NeedsForceUpdate
 {
-    static private bool waitForResponse = true;
+    static private volatile bool waitForResponse = true;
     static private Scripts.Vas3G.Vas3gApi.ForceUpdateCallback callback;
     static private Scripts.Vas3G.Vas3gApi.ForceUpdateErrorCallback errorCallback;
     static private AndroidJavaObject response;
@@ -51,6 +51,7 @@ public class NeedsForceUpdate
         {
             yield return null;
         }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
 
         // Both branches convert the response with ConvertApplicationForceUpdate.
         if (onSuccess)

@@ -159,7 +159,9 @@ public class ResponseAdapter
                         Point = rewardAndroidJavaObject.Call<int>("getPoint")
                     };
                     rewards.Add(reward);
+                    rewardAndroidJavaObject.Dispose();
                 }
+                rewardListAndroidJavaObject.Dispose();
             }
             // Assigned only after every element is converted. A failure mid-loop leaves
             // RewardDTOList null rather than partly filled.
@@ -203,7 +205,9 @@ public class ResponseAdapter
                         Score = leaderBoardItemJava.Call<long>("getScore")
                     };
                     leaderBoardItems.Add(leaderBoardItem);
+                    leaderBoardItemJava.Dispose();
                 }
+                leaderBoardItemsJava.Dispose();
             }
             lb.LeaderboardItems = leaderBoardItems;
         }

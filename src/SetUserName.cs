@@ -9,7 +9,7 @@ using UnityEngine;
 public class SetUserName
 {
 
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static Vas3gApi.ResultCallback callback;
     private static Vas3gApi.ResultCallback errorCallback;
     private static AndroidJavaObject response;
@@ -35,6 +35,7 @@ public class SetUserName
     private static IEnumerator WaitForResponse()
     {
         while (waitForResponse) { yield return null; }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
         if (onSuccess) { callback(ResponseAdapter.ConvertResult(response)); } else { errorCallback(ResponseAdapter.ConvertResult(response)); }
     }
 

@@ -10,7 +10,7 @@ using UnityEngine;
 public class SignOut
 {
 
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static Vas3gApi.Vas3gServiceCallback callback;
     private static Vas3gApi.Vas3gServiceErrorCallback errorCallback;
     private static AndroidJavaObject response;
@@ -40,6 +40,7 @@ public class SignOut
         // Polls once per frame with no time limit, so the callbacks run only after the plugin
         // replies.
         while (waitForResponse) { yield return null; }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
         if (onSuccess) { callback(isAuthenticated, ResponseAdapter.ConvertVas3gService(response)); } else { errorCallback(ResponseAdapter.ConvertVas3gService(response)); }
     }
 

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class UnSubscribe {
 
-    private static bool waitForResponse = true;
+    private static volatile bool waitForResponse = true;
     private static Vas3gApi.Vas3gServiceCallback callback;
     private static Vas3gApi.Vas3gServiceErrorCallback errorCallback;
     private static AndroidJavaObject response;
@@ -38,6 +38,7 @@ public class UnSubscribe {
     private static IEnumerator WaitForResponse()
     {
         while (waitForResponse) { yield return null; }
+        waitForResponse = true; // this reply is taken; another pending wait waits for the next
         if (onSuccess) { callback(isAuthenticated, ResponseAdapter.ConvertVas3gService(response)); } else { errorCallback(ResponseAdapter.ConvertVas3gService(response)); }
     }
 

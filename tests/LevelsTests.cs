@@ -238,6 +238,14 @@ public class LevelsTests : IDisposable
         Assert.False(controller.storePage.activeSelf);
         Assert.False(controller.loadingPage.activeSelf);
         Assert.False(controller.vasErrorPage.activeSelf);
+
+        // With no spin prize in the list no claim starts, and the loading page still goes.
+        string data = Path.Combine(Path.GetTempPath(), "vas3g-nospin.json");
+        File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "vas3g-data.json")).Replace("\"point\": -", "\"point\": 0, \"was\": -"));
+        Environment.SetEnvironmentVariable("VAS3G_DATA", data);
+        controller = Start("09120000001");
+        Tap(() => controller.GetRewardListAsync(1));
+        Assert.False(controller.loadingPage.activeSelf);
     }
 
     [Fact]

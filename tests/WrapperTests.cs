@@ -33,8 +33,11 @@ public class WrapperTests
     public class JavaResponse
     {
         public JavaParticipantActivation activation;
+        public bool successful = true;
 
         public object body() { return activation; }
+        public bool isSuccessful() { return successful; }
+        public string toString() { return "Response{code=500}"; }
     }
 
     public class JavaThrowable
@@ -111,6 +114,22 @@ public class WrapperTests
     }
 
     [Fact]
+    public void ASecondChargeBeforeTheReplyGetsEachReplyOnce()
+    {
+        MonoBehaviour context = NewContext();
+        Scripts.Vas3G.Vas3gApi.ResultCallback ok = r => Got("success", r), fail = r => Got("error", r);
+        new SendOdCharging().Call(context, ok, fail);
+        new SendOdCharging().Call(context, ok, fail);
+        new SendOdCharging.JavaCallback().Invoke("success", Answer("first"));
+        Player.RunFrame();
+        Assert.Equal(new[] { "success first" }, got);
+
+        new SendOdCharging.JavaCallback().Invoke("error", Answer("second"));
+        Player.RunFrame();
+        Assert.Equal(new[] { "success first", "error second" }, got);
+    }
+
+    [Fact]
     public void ActivateByHeaderConvertsTheResponseBodyOrReportsTheFailureAsError()
     {
         MonoBehaviour context = NewContext();
@@ -128,6 +147,13 @@ public class WrapperTests
         Player.RunFrame();
         Assert.Equal("java.net.SocketTimeoutException: timeout", failure.Error);
         Assert.Null(failure.PhoneNumber);
+        Assert.Null(success);
+
+        failure = null;
+        new ActivateByHeader().Call(context, p => success = p, p => failure = p);
+        new ActivateByHeader.JavaCallback().Invoke("onResponse", new object(), new JavaResponse { successful = false });
+        Player.RunFrame();
+        Assert.Equal("Response{code=500}", failure.Error);
         Assert.Null(success);
     }
 

@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly Type type;
         private readonly object instance;
@@ -30,6 +30,13 @@ namespace UnityEngine
         internal static AndroidJavaObject Wrap(object javaObject)
         {
             return javaObject == null ? null : new AndroidJavaObject(javaObject.GetType(), javaObject);
+        }
+
+        /// <summary>
+        /// Releases the JNI reference; here the C# object is all there is, so nothing is held.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         public void Call(string methodName, params object[] args)

@@ -133,7 +133,7 @@ namespace UnityEngine
     /// <summary>
     /// There is no renderer, so the screen reads as blank: ReadPixels and Apply change nothing.
     /// </summary>
-    public class Texture2D
+    public class Texture2D : Object
     {
         private readonly int width;
         private readonly int height;

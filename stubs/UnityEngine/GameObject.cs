@@ -25,6 +25,13 @@ namespace UnityEngine
         {
             return Player.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
         }
+
+        /// <summary>
+        /// Without a renderer an object holds nothing native, so there is nothing to release.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+        }
     }
 
     public class GameObject : Object
