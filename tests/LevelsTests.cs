@@ -44,6 +44,16 @@ public class LevelsTests : IDisposable
         return controller;
     }
 
+    /// <summary>
+    /// Points the VAS stand-in at a copy of its data with one text replaced.
+    /// </summary>
+    private static void UseDataWith(string fileName, string oldText, string newText)
+    {
+        string data = Path.Combine(Path.GetTempPath(), fileName);
+        File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "vas3g-data.json")).Replace(oldText, newText));
+        Environment.SetEnvironmentVariable("VAS3G_DATA", data);
+    }
+
     private static void Tap(Action handler)
     {
         handler();
@@ -72,9 +82,7 @@ public class LevelsTests : IDisposable
     [Fact]
     public void TheUpdateCheckShowsTheUpdatePageWhenTheInstalledVersionIsBelowTheMinimum()
     {
-        string data = Path.Combine(Path.GetTempPath(), "vas3g-update.json");
-        File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "vas3g-data.json")).Replace("\"minimumVersionCode\": 20", "\"minimumVersionCode\": 30"));
-        Environment.SetEnvironmentVariable("VAS3G_DATA", data);
+        UseDataWith("vas3g-update.json", "\"minimumVersionCode\": 20", "\"minimumVersionCode\": 30");
         Controller controller = Start();
 
         Assert.True(controller.updatePage.activeSelf);
@@ -240,9 +248,7 @@ public class LevelsTests : IDisposable
         Assert.False(controller.vasErrorPage.activeSelf);
 
         // With no spin prize in the list no claim starts, and the loading page still goes.
-        string data = Path.Combine(Path.GetTempPath(), "vas3g-nospin.json");
-        File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "vas3g-data.json")).Replace("\"point\": -", "\"point\": 0, \"was\": -"));
-        Environment.SetEnvironmentVariable("VAS3G_DATA", data);
+        UseDataWith("vas3g-nospin.json", "\"point\": -", "\"point\": 0, \"was\": -");
         controller = Start("09120000001");
         Tap(() => controller.GetRewardListAsync(1));
         Assert.False(controller.loadingPage.activeSelf);
