@@ -24,7 +24,7 @@ public class GetInAppCampaignState
     /// Outcome code: 0 is campaign open, 1 is invitation finished, 2 is campaign finished and 3 is
     /// error. It starts at 3, so any unset or unknown value falls to the error branch.
     /// </summary>
-    private static int onSuccess = 3;
+    private static int outcome = 3;
 
 
     public void Call(MonoBehaviour context, ResultCallback _campaignOpenCallback, ResultCallback _invitationFinishedCallback, ResultCallback _campaignFinishedCallback, ResultCallback _errorCallback)
@@ -38,9 +38,9 @@ public class GetInAppCampaignState
     }
 
 
-    public static void Response(int _success, AndroidJavaObject _response)
+    public static void Response(int _outcome, AndroidJavaObject _response)
     {
-        onSuccess = _success;
+        outcome = _outcome;
         response = _response;
         waitForResponse = false;
     }
@@ -55,15 +55,15 @@ public class GetInAppCampaignState
 
         // For example, when Java calls invitationFinished, Response stores 1; this test fails, the
         // next one matches, and only invitationFinishedCallback runs.
-        if (onSuccess == 0)
+        if (outcome == 0)
         {
             campaignOpenCallback(ResponseAdapter.ConvertResult(response));
         }
-        else if (onSuccess == 1)
+        else if (outcome == 1)
         {
             invitationFinishedCallback(ResponseAdapter.ConvertResult(response));
         }
-        else if (onSuccess == 2)
+        else if (outcome == 2)
         {
             campaignFinishedCallback(ResponseAdapter.ConvertResult(response));
         }

@@ -16,7 +16,7 @@ public class GetRewardList
     /// Read only after Response sets it; any value other than 0 or 1 falls through to the error
     /// callback.
     /// </summary>
-    static private int onSuccess = 2; // 0 = success, 1 = campaign finished, 2 = error
+    static private int outcome = 2; // 0 = success, 1 = campaign finished, 2 = error
     static private AndroidJavaObject response;
 
     public class JavaCallback : AndroidJavaProxy
@@ -43,9 +43,9 @@ public class GetRewardList
         context.StartCoroutine(WaitForResponse());
     }
 
-    static public void Response(int _success, AndroidJavaObject _response)
+    static public void Response(int _outcome, AndroidJavaObject _response)
     {
-        onSuccess = _success;
+        outcome = _outcome;
         response = _response;
         waitForResponse = false;
     }
@@ -60,11 +60,11 @@ public class GetRewardList
 
         // Every outcome converts with ConvertRewardList, so all three callbacks receive the same
         // result type.
-        if (onSuccess == 0)
+        if (outcome == 0)
         {
             callback(ResponseAdapter.ConvertRewardList(response));
         }
-        else if (onSuccess == 1)
+        else if (outcome == 1)
         {
             campaignFinishedCallback(ResponseAdapter.ConvertRewardList(response));
         }
