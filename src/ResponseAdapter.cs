@@ -177,17 +177,17 @@ public class ResponseAdapter
 
     public static LeaderBoard ConvertLeaderBoard(AndroidJavaObject leaderBoardJava)
     {
-        LeaderBoard lb = new LeaderBoard();
+        LeaderBoard leaderBoard = new LeaderBoard();
         try
         {
-            lb.Success = leaderBoardJava.Call<bool>("isSuccess");
-            lb.Code = leaderBoardJava.Call<int>("getCode");
-            lb.Message = leaderBoardJava.Call<string>("getMessage");
+            leaderBoard.Success = leaderBoardJava.Call<bool>("isSuccess");
+            leaderBoard.Code = leaderBoardJava.Call<int>("getCode");
+            leaderBoard.Message = leaderBoardJava.Call<string>("getMessage");
 
             // MyRank and MyScore are read before the item list, so they keep their values when
             // reading the items fails.
-            lb.MyRank = leaderBoardJava.Call<int>("getMyRank");
-            lb.MyScore = leaderBoardJava.Call<long>("getMyScore");
+            leaderBoard.MyRank = leaderBoardJava.Call<int>("getMyRank");
+            leaderBoard.MyScore = leaderBoardJava.Call<long>("getMyScore");
             List<LeaderBoardItem> leaderBoardItems = new List<LeaderBoardItem>();
             // Same rule as the reward list: a null Java list yields an empty list, and an
             // exception leaves LeaderboardItems null.
@@ -209,14 +209,14 @@ public class ResponseAdapter
                 }
                 leaderBoardItemsJava.Dispose();
             }
-            lb.LeaderboardItems = leaderBoardItems;
+            leaderBoard.LeaderboardItems = leaderBoardItems;
         }
         catch (Exception e)
         {
-            lb.Error = "Failure: error<" + e + ">";
+            leaderBoard.Error = "Failure: error<" + e + ">";
         }
 
-        return lb;
+        return leaderBoard;
     }
 
     public static ReferrerCodeResponse ConvertGetReferrerCode(AndroidJavaObject getReferrerCodeJava)

@@ -59,11 +59,11 @@ public class Share : MonoBehaviour
         // ReadPixels needs the finished frame, so the capture waits until the current frame has
         // been rendered.
         yield return new WaitForEndOfFrame();
-        Texture2D ss = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
-        ss.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        ss.Apply();
-        var dataToSave = ss.EncodeToPNG();
-        Destroy(ss);
+        Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+        screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        screenshot.Apply();
+        var dataToSave = screenshot.EncodeToPNG();
+        Destroy(screenshot);
         // The file is named by local time to the second, so two captures within one second write
         // the same file.
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
