@@ -1370,41 +1370,41 @@ public class Controller : MonoBehaviour
     /// <summary>
     /// Reorders a logical-order line for a left-to-right renderer and picks the joined glyph of
     /// each letter. Letters come out in reverse order. Each run of other characters keeps its inner
-    /// order because it is reversed once into temp2 and again at the end. For "ab" followed by
-    /// letters X and Y the result is Y' X' a b, where X' and Y' are the shaped forms. Input must
+    /// order because it is reversed once into result and again at the end. For "ab" followed by
+    /// letters X and Y the result is Y' X' a b, where X' and Y' are the result forms. Input must
     /// not be null, and an empty string returns an empty string.
     /// </summary>
     public string faConvertLine(string input) {
 
-        char[] output = input.ToCharArray();
+        char[] chars = input.ToCharArray();
         char outChar;
-        List<char> temp1 = new List<char>();
-        List<char> temp2 = new List<char>();
-        for (int i = 0; i < output.Length; i++)
+        List<char> otherRun = new List<char>();
+        List<char> result = new List<char>();
+        for (int i = 0; i < chars.Length; i++)
         {
-            if (isFarsi(output[i]))
+            if (isFarsi(chars[i]))
             {
                 // Neighbours are the raw adjacent characters. A space, a digit or the string edge
                 // (passed as 0) counts as a non-joining neighbour.
-                outChar = convertChar((i == 0 ? 0 : Convert.ToInt32(output[i - 1])), Convert.ToInt32(output[i]), (i == output.Length - 1 ? 0 : Convert.ToInt32(output[i + 1])));
+                outChar = convertChar(i == 0 ? 0 : chars[i - 1], chars[i], i == chars.Length - 1 ? 0 : chars[i + 1]);
                 // The pending run of other characters is reversed here and reversed back by the
                 // final reverse, so numbers or Latin words keep their reading order.
-                temp1.Reverse();
-                temp2.AddRange(temp1);
-                temp2.Add(outChar);
-                temp1.Clear();
+                otherRun.Reverse();
+                result.AddRange(otherRun);
+                result.Add(outChar);
+                otherRun.Clear();
             }
             else
             {
-                temp1.Add(output[i]);
+                otherRun.Add(chars[i]);
             }
         }
-        temp1.Reverse();
-        temp2.AddRange(temp1);
+        otherRun.Reverse();
+        result.AddRange(otherRun);
         // Reversing the whole buffer turns logical order into display order for right-to-left
         // text.
-        temp2.Reverse();
-        return new string(temp2.ToArray());
+        result.Reverse();
+        return new string(result.ToArray());
     }
 
 
@@ -1419,33 +1419,33 @@ public class Controller : MonoBehaviour
     {
         int prevBool = 0;
         int nextBool = 0;
-        int[] tempBools;
-        if (boolStorage.TryGetValue(prev, out tempBools))
+        int[] joins;
+        if (boolStorage.TryGetValue(prev, out joins))
         {
             // Column 0 says whether the previous letter connects to the letter after it. Entries
             // holding 0 there make the current letter start a new joined group.
-            prevBool = tempBools[0];
+            prevBool = joins[0];
         }
         else
         {
             prevBool = 0;
         }
-        if (boolStorage.TryGetValue(next, out tempBools))
+        if (boolStorage.TryGetValue(next, out joins))
         {
             // Column 1 is 1 for every entry in boolStorage, so any listed letter after curr makes
             // it join forward and anything unlisted does not.
-            nextBool = tempBools[1];
+            nextBool = joins[1];
         }
         else
         {
             nextBool = 0;
         }
 
-        int[] ints;
+        int[] forms;
 
-        if (charStorage.TryGetValue(curr, out ints))
+        if (charStorage.TryGetValue(curr, out forms))
         {
-            return Char.ConvertFromUtf32((ints[prevBool + (nextBool * 2)]))[0];
+            return Char.ConvertFromUtf32(forms[prevBool + nextBool * 2])[0];
         }
 
         return Char.ConvertFromUtf32(curr)[0];
@@ -1453,10 +1453,9 @@ public class Controller : MonoBehaviour
 
     public bool isFarsi(char ch)
     {
-        int tmp = Convert.ToInt32(ch);
         // Covers the Arabic block and the 0xFE70–0xFEFF presentation forms. Only characters in
         // these ranges are shaped and reordered; everything else travels in the other runs.
-        if ((tmp >= 0x0600 && tmp <= 0x6FF) || (tmp >= 0xFE70 && tmp <= 0xFEFF))
+        if ((ch >= 0x0600 && ch <= 0x6FF) || (ch >= 0xFE70 && ch <= 0xFEFF))
         {
             return true;
         }
