@@ -312,80 +312,44 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
+        message += "success<" + data.Success + ">\n";
+
+        message += "code<" + data.Code + ">\n";
+
+        message += "msg<" + data.Message + ">\n";
+
+        message += "versonCode<" + data.VersionCode + ">\n";
+
+        if (data.MessageTitle != null)
         {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
+            message += "messageTitle<" + data.MessageTitle + ">\n";
         }
 
+        if (data.MessageIconPath != null)
         {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
+            message += "messageIconPath<" + data.MessageIconPath + ">\n";
         }
 
+        if (data.MessageImagePath != null)
         {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
+            message += "messageImagePath<" + data.MessageImagePath + ">\n";
         }
 
+        message += "force<" + data.Force + ">\n";
+
+        if (data.Url != null)
         {
-            int versionCode = data.VersionCode;
-            message += "versonCode<" + versionCode + ">\n";
+            message += "url<" + data.Url + ">\n";
         }
 
+        if (data.NotificationMessage != null)
         {
-            string messageTitle = data.MessageTitle;
-            if (messageTitle != null)
-            {
-                message = message + "messageTitle<" + messageTitle + ">\n";
-            }
+            message += "notificationMessage<" + data.NotificationMessage + ">\n";
         }
 
+        if (data.Error != null)
         {
-            string messageIconPath = data.MessageIconPath;
-            if (messageIconPath != null)
-            {
-                message = message + "messageIconPath<" + messageIconPath + ">\n";
-            }
-        }
-
-        {
-            string messageImagePath = data.MessageImagePath;
-            if (messageImagePath != null)
-            {
-                message = message + "messageImagePath<" + messageImagePath + ">\n";
-            }
-        }
-
-        {
-            bool force = data.Force;
-            message += "force<" + force + ">\n";
-        }
-
-        {
-            string url = data.Url;
-            if (url != null)
-            {
-                message = message + "url<" + url + ">\n";
-            }
-        }
-
-        {
-            string notificationMessage = data.NotificationMessage;
-            if (notificationMessage != null)
-            {
-                message = message + "notificationMessage<" + notificationMessage + ">\n";
-            }
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -395,43 +359,22 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
+        message += "success<" + data.Success + ">\n";
+
+        message += "code<" + data.Code + ">\n";
+
+        message += "msg<" + data.Message + ">\n";
+
+        message += "authenticated<" + data.Authenticated + ">\n";
+
+        if (data.PhoneNumber != null)
         {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
+            message += "phoneNumber<" + data.PhoneNumber + ">\n";
         }
 
+        if (data.Error != null)
         {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
-
-        {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
-        }
-
-        {
-            bool authenticated = data.Authenticated;
-            message += "authenticated<" + authenticated + ">\n";
-        }
-
-        {
-            string phoneNumber = data.PhoneNumber;
-            if (phoneNumber != null)
-            {
-                message = message + "phoneNumber<" + phoneNumber + ">\n";
-            }
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -441,64 +384,34 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
+        message += "success<" + data.Success + ">\n";
+
+        message += "code<" + data.Code + ">\n";
+
+        message += "msg<" + data.Message + ">\n";
+
+        if (data.PhoneNumber != null)
         {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
+            message += "phoneNumber<" + data.PhoneNumber + ">\n";
         }
 
+        message += "activationCode<" + data.ActivationCode + ">\n";
+
+        if (data.DeviceId != null)
         {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
+            message += "deviceId<" + data.DeviceId + ">\n";
         }
 
+        if (data.ReferrerCode != null)
         {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
+            message += "referrerCode<" + data.ReferrerCode + ">\n";
         }
 
-        {
-            string phoneNumber = data.PhoneNumber;
-            if (phoneNumber != null)
-            {
-                message = message + "phoneNumber<" + phoneNumber + ">\n";
-            }
-        }
+        message += "campaignActive<" + data.CampaignActive + ">\n";
 
+        if (data.Error != null)
         {
-            long activationCode = data.ActivationCode;
-            message += "activationCode<" + activationCode + ">\n";
-        }
-
-        {
-            string deviceId = data.DeviceId;
-            if (deviceId != null)
-            {
-                message = message + "deviceId<" + deviceId + ">\n";
-            }
-        }
-
-        {
-            string referrerCode = data.ReferrerCode;
-            if (referrerCode != null)
-            {
-                message = message + "referrerCode<" + referrerCode + ">\n";
-            }
-        }
-
-        {
-            bool campaignActive = data.CampaignActive;
-            message += "campaignActive<" + campaignActive + ">\n";
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -508,30 +421,15 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
-        {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
-        }
+        message += "success<" + data.Success + ">\n";
 
-        {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
+        message += "code<" + data.Code + ">\n";
 
-        {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
-        }
+        message += "msg<" + data.Message + ">\n";
 
+        if (data.Error != null)
         {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -541,53 +439,26 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
+        message += "success<" + data.Success + ">\n";
+
+        message += "code<" + data.Code + ">\n";
+
+        message += "msg<" + data.Message + ">\n";
+
+        message += "inviteCount<" + data.InviteCount + ">\n";
+
+        message += "remainedPoint<" + data.RemainedPoint + ">\n";
+
+        message += "score<" + data.Score + ">\n";
+
+        if (data.Rank != null)
         {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
+            message += "rank<" + data.Rank + ">\n";
         }
 
+        if (data.Error != null)
         {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
-
-        {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
-        }
-
-        {
-            int inviteCount = data.InviteCount;
-            message += "inviteCount<" + inviteCount + ">\n";
-        }
-
-        {
-            long remainedPoint = data.RemainedPoint;
-            message += "remainedPoint<" + remainedPoint + ">\n";
-        }
-
-        {
-            long score = data.Score;
-            message += "score<" + score + ">\n";
-        }
-
-        {
-            string rank = data.Rank;
-            if (rank != null)
-            {
-                message = message + "rank<" + rank + ">\n";
-            }
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -597,48 +468,24 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
-        {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
-        }
+        message += "success<" + data.Success + ">\n";
 
-        {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
+        message += "code<" + data.Code + ">\n";
 
+        message += "msg<" + data.Message + ">\n";
+
+        if (data.RewardDTOList != null)
         {
-            string msg = data.Message;
-            if (message != null)
+            message += "rewardDTOList.Count<" + data.RewardDTOList.Count + ">\n";
+            foreach (Reward reward in data.RewardDTOList)
             {
-                message = message + "msg<" + msg + ">\n";
+                message += "Reward>> code<" + reward.Code + "> text<" + reward.Text + "> point<" + reward.Point + ">\n";
             }
         }
 
+        if (data.Error != null)
         {
-            List<Reward> rewardDTOList = data.RewardDTOList;
-
-            if (rewardDTOList != null)
-            {
-                var count = rewardDTOList.Count;
-                message += "rewardDTOList.Count<" + count + ">\n";
-                foreach (Reward reward in rewardDTOList)
-                {
-                    string code = reward.Code;
-                    string text = reward.Text;
-                    int point = reward.Point;
-
-                    message += "Reward>> code<" + code + "> text<" + text + "> point<" + point + ">\n";
-                }
-            }
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -648,58 +495,28 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
-        {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
-        }
+        message += "success<" + data.Success + ">\n";
 
-        {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
+        message += "code<" + data.Code + ">\n";
 
+        message += "msg<" + data.Message + ">\n";
+
+        if (data.LeaderboardItems != null)
         {
-            string msg = data.Message;
-            if (message != null)
+            message += "leaderboardItems.Count<" + data.LeaderboardItems.Count + ">\n";
+            foreach (LeaderBoardItem item in data.LeaderboardItems)
             {
-                message = message + "msg<" + msg + ">\n";
+                message += "Reward>> phone<" + item.Phone + "> rank<" + item.Rank + "> score<" + item.Score + ">\n";
             }
         }
 
+        message += "myRank<" + data.MyRank + ">\n";
+
+        message += "myScore<" + data.MyScore + ">\n";
+
+        if (data.Error != null)
         {
-            List<LeaderBoardItem> leaderboardItems = data.LeaderboardItems;
-
-            if (leaderboardItems != null)
-            {
-                int count = leaderboardItems.Count;
-                message += "leaderboardItems.Count<" + count + ">\n";
-                foreach (LeaderBoardItem item in leaderboardItems)
-                {
-                    string phone = item.Phone;
-                    int rank = item.Rank;
-                    long score = item.Score;
-
-                    message += "Reward>> phone<" + phone + "> rank<" + rank + "> score<" + score + ">\n";
-                }
-            }
-        }
-
-        {
-            int myRank = data.MyRank;
-            message += "myRank<" + myRank + ">\n";
-        }
-
-        {
-            long myScore = data.MyScore;
-            message += "myScore<" + myScore + ">\n";
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
@@ -709,38 +526,20 @@ public class Controller : MonoBehaviour
     {
         string message = string.Empty;
 
+        message += "success<" + data.Success + ">\n";
+
+        message += "code<" + data.Code + ">\n";
+
+        message += "msg<" + data.Message + ">\n";
+
+        if (data.ReferrerCode != null)
         {
-            bool success = data.Success;
-            message += "success<" + success + ">\n";
+            message += "referrerCode<" + data.ReferrerCode + ">\n";
         }
 
+        if (data.Error != null)
         {
-            int code = data.Code;
-            message += "code<" + code + ">\n";
-        }
-
-        {
-            string msg = data.Message;
-            if (message != null)
-            {
-                message = message + "msg<" + msg + ">\n";
-            }
-        }
-
-        {
-            string referrerCode = data.ReferrerCode;
-            if (referrerCode != null)
-            {
-                message = message + "referrerCode<" + referrerCode + ">\n";
-            }
-        }
-
-        {
-            string error = data.Error;
-            if (error != null)
-            {
-                message = message + "error<" + error + ">\n";
-            }
+            message += "error<" + data.Error + ">\n";
         }
 
         return message;
