@@ -42,8 +42,6 @@ public class GetOTPCode
 
     static private System.Collections.IEnumerator WaitForResponse()
     {
-        // The flag stays false after delivery until the next Call resets it, so each reply is
-        // delivered once per started coroutine.
         while (waitForResponse)
         {
             yield return null;
