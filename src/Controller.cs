@@ -1170,7 +1170,7 @@ public class Controller : MonoBehaviour
     /// Reorders a logical-order line for a left-to-right renderer and picks the joined glyph of
     /// each letter. Letters come out in reverse order. Each run of other characters keeps its inner
     /// order because it is reversed once into result and again at the end. For "ab" followed by
-    /// letters X and Y the result is Y' X' a b, where X' and Y' are the result forms. Input must
+    /// letters X and Y the result is Y' X' a b, where X' and Y' are the shaped forms. Input must
     /// not be null, and an empty string returns an empty string.
     /// </summary>
     public string faConvertLine(string input) {
